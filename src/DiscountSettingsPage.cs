@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Brarovo.Common;
+using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.UI.Common.Controls.WizardControl;
 
@@ -271,9 +272,9 @@ namespace Brarovo.Plugin.DiscountSystem
         
         private void UpdateCheckEditCanBeAppliedSelectively()
         {
-            // Selective application is allowed only for card or manual discounts. Otherwise it is
-            // forced off, so the saved flag stays false.
-            if (this.checkEditIsCard.Checked || this.checkEditIsManual.Checked)
+            // Selective application is allowed only for card or manual discounts of a kind whose
+            // table row lets it be changed. Otherwise it is forced off, so the saved flag stays false.
+            if ((this.checkEditIsCard.Checked || this.checkEditIsManual.Checked) && GetSettings().Third[canBeAppliedSelectively])
             {
                 this.checkEditCanBeAppliedSelectively.Enabled = true;
             }

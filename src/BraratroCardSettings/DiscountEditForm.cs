@@ -68,8 +68,9 @@ namespace Brarovo.Plugin.DiscountSystem.BraratroCardSettings
                     model.TextInCheque,
                     model.ApplyBeforeExcludedVat);
             }
-            // The button's DialogResult is OK, so the caller sees OK after a successful save; the
-            // early return on a critical error leaves the form open.
+            // The caller sees OK only after a successful save; the early return on a critical
+            // error leaves the form open.
+            DialogResult = DialogResult.OK;
             Close();
         }
 
@@ -147,7 +148,6 @@ namespace Brarovo.Plugin.DiscountSystem.BraratroCardSettings
             // saveSimpleButton
             // 
             resources.ApplyResources(this.saveSimpleButton, "saveSimpleButton");
-            this.saveSimpleButton.DialogResult = DialogResult.OK;
             this.saveSimpleButton.Name = "saveSimpleButton";
             this.saveSimpleButton.Click += new EventHandler(this.saveSimpleButton_Click);
             // 
