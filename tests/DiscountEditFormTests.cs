@@ -29,6 +29,8 @@ namespace Brarovo.Plugin.DiscountSystem.Tests
             using (var form = new DiscountEditForm(model))
             {
                 form.Show();
+                // Only a save that went through gives OK; a save blocked by a blank name leaves the form open.
+                Assert.Equal(DialogResult.None, Find<SimpleButton>(form, "saveSimpleButton").DialogResult);
                 Find<TextEdit>(form, "textEdit1").Text = "Gold";
                 Find<TextEdit>(form, "textEdit2").Text = "GOLD10";
                 Find<CheckEdit>(form, "checkEditApplyBeforeExcludedVat").Checked = true;
