@@ -31,8 +31,8 @@ namespace Brarovo.Plugin.DiscountSystem.Tests
                 form.Show();
                 // Only a save that went through gives OK; a save blocked by a blank name leaves the form open.
                 Assert.Equal(DialogResult.None, Find<SimpleButton>(form, "saveSimpleButton").DialogResult);
-                Find<TextEdit>(form, "textEdit1").Text = "Gold";
-                Find<TextEdit>(form, "textEdit2").Text = "GOLD10";
+                Find<TextEdit>(form, "nameTextEdit").Text = "Gold";
+                Find<TextEdit>(form, "nameInCheckTextEdit").Text = "GOLD10";
                 Find<CheckEdit>(form, "checkEditApplyBeforeExcludedVat").Checked = true;
                 Find<SimpleButton>(form, "saveSimpleButton").PerformClick();
 
@@ -54,10 +54,10 @@ namespace Brarovo.Plugin.DiscountSystem.Tests
             {
                 form.Show();
                 Assert.Equal(string.Format(UI.Common.Properties.Resources.DiscountEditFormCaptionTemplate, "Gold"), form.Text);
-                Assert.Equal("G", Find<TextEdit>(form, "textEdit2").Text);
+                Assert.Equal("G", Find<TextEdit>(form, "nameInCheckTextEdit").Text);
                 Assert.True(Find<CheckEdit>(form, "checkEditApplyBeforeExcludedVat").Checked);
 
-                Find<TextEdit>(form, "textEdit1").Text = "Silver";
+                Find<TextEdit>(form, "nameTextEdit").Text = "Silver";
                 Find<CheckEdit>(form, "checkEditApplyBeforeExcludedVat").Checked = false;
                 Find<SimpleButton>(form, "saveSimpleButton").PerformClick();
             }
@@ -74,8 +74,8 @@ namespace Brarovo.Plugin.DiscountSystem.Tests
             using (var form = new DiscountEditForm(new DiscountEditModel(stored)))
             {
                 form.Show();
-                Assert.False(Find<TextEdit>(form, "textEdit1").Enabled);
-                Assert.False(Find<TextEdit>(form, "textEdit2").Enabled);
+                Assert.False(Find<TextEdit>(form, "nameTextEdit").Enabled);
+                Assert.False(Find<TextEdit>(form, "nameInCheckTextEdit").Enabled);
 
                 Find<CheckEdit>(form, "checkEditApplyBeforeExcludedVat").Checked = true;
                 Find<SimpleButton>(form, "saveSimpleButton").PerformClick();

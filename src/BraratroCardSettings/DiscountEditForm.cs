@@ -19,10 +19,10 @@ namespace Brarovo.Plugin.DiscountSystem.BraratroCardSettings
     {
         private readonly DiscountEditModel model;
         private IContainer components;
-        private TextEdit textEdit1;
+        private TextEdit nameTextEdit;
         private Label nameLabel;
         private Label nameInCheckLabel;
-        private TextEdit textEdit2;
+        private TextEdit nameInCheckTextEdit;
         private SimpleButton cancelSimpleButton;
         private SimpleButton saveSimpleButton;
         private BindingSource bindingSource;
@@ -91,31 +91,31 @@ namespace Brarovo.Plugin.DiscountSystem.BraratroCardSettings
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(DiscountEditForm));
-            this.textEdit1 = new TextEdit();
+            this.nameTextEdit = new TextEdit();
             this.bindingSource = new BindingSource();
             this.nameLabel = new Label();
             this.nameInCheckLabel = new Label();
-            this.textEdit2 = new TextEdit();
+            this.nameInCheckTextEdit = new TextEdit();
             this.cancelSimpleButton = new SimpleButton();
             this.saveSimpleButton = new SimpleButton();
             this.dxErrorProvider = new DevExpress.XtraEditors.DXErrorProvider.DXErrorProvider();
             this.tableLayoutPanel = new TableLayoutPanel();
             this.checkEditApplyBeforeExcludedVat = new CheckEdit();
-            ((ISupportInitialize)(this.textEdit1.Properties)).BeginInit();
+            ((ISupportInitialize)(this.nameTextEdit.Properties)).BeginInit();
             ((ISupportInitialize)(this.bindingSource)).BeginInit();
-            ((ISupportInitialize)(this.textEdit2.Properties)).BeginInit();
+            ((ISupportInitialize)(this.nameInCheckTextEdit.Properties)).BeginInit();
             ((ISupportInitialize)(this.dxErrorProvider)).BeginInit();
             this.tableLayoutPanel.SuspendLayout();
             ((ISupportInitialize)(this.checkEditApplyBeforeExcludedVat.Properties)).BeginInit();
             this.SuspendLayout();
             // 
-            // textEdit1
+            // nameTextEdit
             // 
-            this.tableLayoutPanel.SetColumnSpan(this.textEdit1, 3);
-            this.textEdit1.DataBindings.Add(new Binding("Text", this.bindingSource, "DiscountName", true, DataSourceUpdateMode.OnPropertyChanged));
-            this.textEdit1.DataBindings.Add(new Binding("Enabled", this.bindingSource, "NamesEnabled", true));
-            resources.ApplyResources(this.textEdit1, "textEdit1");
-            this.textEdit1.Name = "textEdit1";
+            this.tableLayoutPanel.SetColumnSpan(this.nameTextEdit, 3);
+            this.nameTextEdit.DataBindings.Add(new Binding("Text", this.bindingSource, "DiscountName", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.nameTextEdit.DataBindings.Add(new Binding("Enabled", this.bindingSource, "NamesEnabled", true));
+            resources.ApplyResources(this.nameTextEdit, "nameTextEdit");
+            this.nameTextEdit.Name = "nameTextEdit";
             // 
             // bindingSource
             // 
@@ -131,13 +131,13 @@ namespace Brarovo.Plugin.DiscountSystem.BraratroCardSettings
             resources.ApplyResources(this.nameInCheckLabel, "nameInCheckLabel");
             this.nameInCheckLabel.Name = "nameInCheckLabel";
             // 
-            // textEdit2
+            // nameInCheckTextEdit
             // 
-            this.tableLayoutPanel.SetColumnSpan(this.textEdit2, 3);
-            this.textEdit2.DataBindings.Add(new Binding("Text", this.bindingSource, "TextInCheque", true, DataSourceUpdateMode.OnPropertyChanged));
-            this.textEdit2.DataBindings.Add(new Binding("Enabled", this.bindingSource, "NamesEnabled", true));
-            resources.ApplyResources(this.textEdit2, "textEdit2");
-            this.textEdit2.Name = "textEdit2";
+            this.tableLayoutPanel.SetColumnSpan(this.nameInCheckTextEdit, 3);
+            this.nameInCheckTextEdit.DataBindings.Add(new Binding("Text", this.bindingSource, "TextInCheque", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.nameInCheckTextEdit.DataBindings.Add(new Binding("Enabled", this.bindingSource, "NamesEnabled", true));
+            resources.ApplyResources(this.nameInCheckTextEdit, "nameInCheckTextEdit");
+            this.nameInCheckTextEdit.Name = "nameInCheckTextEdit";
             // 
             // cancelSimpleButton
             // 
@@ -161,9 +161,9 @@ namespace Brarovo.Plugin.DiscountSystem.BraratroCardSettings
             resources.ApplyResources(this.tableLayoutPanel, "tableLayoutPanel");
             this.tableLayoutPanel.Controls.Add(this.checkEditApplyBeforeExcludedVat, 0, 2);
             this.tableLayoutPanel.Controls.Add(this.nameLabel, 0, 0);
-            this.tableLayoutPanel.Controls.Add(this.textEdit1, 1, 0);
+            this.tableLayoutPanel.Controls.Add(this.nameTextEdit, 1, 0);
             this.tableLayoutPanel.Controls.Add(this.nameInCheckLabel, 0, 1);
-            this.tableLayoutPanel.Controls.Add(this.textEdit2, 1, 1);
+            this.tableLayoutPanel.Controls.Add(this.nameInCheckTextEdit, 1, 1);
             this.tableLayoutPanel.Controls.Add(this.cancelSimpleButton, 3, 3);
             this.tableLayoutPanel.Controls.Add(this.saveSimpleButton, 2, 3);
             this.tableLayoutPanel.Name = "tableLayoutPanel";
@@ -186,9 +186,9 @@ namespace Brarovo.Plugin.DiscountSystem.BraratroCardSettings
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             this.Name = "DiscountEditForm";
             this.Load += new EventHandler(this.DiscountEditForm_Load);
-            ((ISupportInitialize)(this.textEdit1.Properties)).EndInit();
+            ((ISupportInitialize)(this.nameTextEdit.Properties)).EndInit();
             ((ISupportInitialize)(this.bindingSource)).EndInit();
-            ((ISupportInitialize)(this.textEdit2.Properties)).EndInit();
+            ((ISupportInitialize)(this.nameInCheckTextEdit.Properties)).EndInit();
             ((ISupportInitialize)(this.dxErrorProvider)).EndInit();
             this.tableLayoutPanel.ResumeLayout(false);
             this.tableLayoutPanel.PerformLayout();
