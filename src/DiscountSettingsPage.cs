@@ -397,7 +397,7 @@ namespace Brarovo.Plugin.DiscountSystem
             // 
             resources.ApplyResources(this.checkEditApplyBeforeExcludedVat, "checkEditApplyBeforeExcludedVat");
             this.checkEditApplyBeforeExcludedVat.Name = "checkEditApplyBeforeExcludedVat";
-            this.checkEditApplyBeforeExcludedVat.Properties.Caption = resources.GetString("checkEditApplyBeforeInExcludedVat.Properties.Caption");
+            this.checkEditApplyBeforeExcludedVat.Properties.Caption = resources.GetString("checkEditApplyBeforeExcludedVat.Properties.Caption");
             // 
             // discountPlacesPanel
             // 
